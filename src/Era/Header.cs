@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+namespace x12.EraParser.Era
+{
+    public class Header
+    {
+        private int _Id;
+
+        private int _NumberOfClaims;
+
+        private int _AssignedNumber;
+
+        private List<x12.EraParser.Era.ClaimPayment> _ClaimPayments;
+
+        public int Id { get => this._Id; set => this._Id = value; }
+
+        public int NumberOfClaims { get => this._NumberOfClaims; set => this._NumberOfClaims = value; }
+
+        public int AssignedNumber { get => this._AssignedNumber; set => this._AssignedNumber = value; }
+
+        public List<x12.EraParser.Era.ClaimPayment> ClaimPayments { get => this._ClaimPayments; set => this._ClaimPayments = value; }
+
+        public Header(XElement loop2000Element)
+        {
+            // Starts empty; this constructor adds no claim payments and leaves NumberOfClaims at
+            // zero.
+            this.ClaimPayments = new List<x12.EraParser.Era.ClaimPayment>();
+            System.Xml.Linq.XElement lxElement = loop2000Element.Element("LX");
+            dynamic lxParser = new x12.EraParser.Era.DynamicXmlParser(lxElement);
+            // int.Parse throws FormatException when LX01 is not a whole number, so a bad assigned
+            // number stops construction.
+            this.AssignedNumber = int.Parse(lxParser.LX01.ToString());
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace x12.EraParser.Era
+{
+    public class ServicePaymentInformation
+    {
+        #region Properties
+        public List<ServicePayment> ServicePayments { get { return _servicePayments; } set { _servicePayments = value; } }
+        #endregion
+
+        #region Private Members
+        private List<ServicePayment> _servicePayments = new List<ServicePayment>();
+        private IEnumerable<XElement> _loop2110Elements = null;
+        #endregion
+
+        #region Constructors
+        /// <summary>
+        /// Parses every 2110 loop element at construction, so the list is filled once the
+        /// constructor returns; an empty sequence yields no payments and a null one throws.
+        /// </summary>
+        public ServicePaymentInformation(IEnumerable<XElement> loop2110ElementsElements)
+        {
+            _loop2110Elements = loop2110ElementsElements;
+
+            Process();
+        }
+        #endregion
+
+        #region Private Methods
+        private void Process()
+        {
+            // One payment per loop element, in input order; the whole element is handed over, not
+            // only its SVC segment.
+            foreach (XElement beginning2110Element in _loop2110Elements)
+            {
+                XElement firstDetailServiceInformation = beginning2110Element.Elements("SVC").Select(s => s).FirstOrDefault();
+
+                ServicePayment servicePayment = new ServicePayment(beginning2110Element);
+                ServicePayments.Add(servicePayment);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+using x12.EraParser.Era;
+using OopFactory.X12.Parsing;
+using OopFactory.X12.Parsing.Errors;
+using OopFactory.X12.Parsing.Model;
+using System.Collections.Generic;
+using System.IO;
+
+namespace x12.EraParser
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            // The input path is fixed in code, so running this on another machine requires
+            // changing it.
+            string parsingFileName = @"D:\X12\Data\x835ParserTest.rpt";
+            
+            List<OopFactory.X12.Parsing.Model.Interchange> interchange = null;
+            // The stream is opened read only and is not closed here; it stays open until the
+            // process exits.
+            FileStream fs = new FileStream(parsingFileName, FileMode.Open, FileAccess.Read);
+            X12Parser parser = new X12Parser();
+            // ParseMultiple returns every interchange found in the file, and all of them are fed
+            // to one processor.
+            interchange = parser.ParseMultiple(fs);
+
+            X835Processor processor = new X835Processor(parsingFileName, 1);
+            processor.Process(interchange);
+            RemittanceFileContent f = processor.RemittanceFileContent;
+        }
+    }
+}
