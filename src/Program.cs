@@ -2,8 +2,10 @@ using x12.EraParser.Era;
 using OopFactory.X12.Parsing;
 using OopFactory.X12.Parsing.Errors;
 using OopFactory.X12.Parsing.Model;
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 namespace x12.EraParser
 {
@@ -11,9 +13,8 @@ namespace x12.EraParser
     {
         static void Main(string[] args)
         {
-            // The input path is fixed in code, so running this on another machine requires
-            // changing it.
-            string parsingFileName = @"D:\X12\Data\x835ParserTest.rpt";
+            // The input path is the first argument; without one, this fixed default is read.
+            string parsingFileName = args.Length > 0 ? args[0] : @"D:\X12\Data\x835ParserTest.rpt";
             
             List<OopFactory.X12.Parsing.Model.Interchange> interchange = null;
             // The stream is opened read only and is not closed here; it stays open until the
@@ -27,6 +28,7 @@ namespace x12.EraParser
             X835Processor processor = new X835Processor(parsingFileName, 1);
             processor.Process(interchange);
             RemittanceFileContent f = processor.RemittanceFileContent;
+            Console.WriteLine(JsonSerializer.Serialize(f, new JsonSerializerOptions { WriteIndented = true }));
         }
     }
 }

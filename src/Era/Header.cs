@@ -27,7 +27,7 @@ namespace x12.EraParser.Era
             // zero.
             this.ClaimPayments = new List<x12.EraParser.Era.ClaimPayment>();
             System.Xml.Linq.XElement lxElement = loop2000Element.Element("LX");
-            dynamic lxParser = new x12.EraParser.Era.DynamicXmlParser(lxElement);
+            dynamic lxParser = new x12.EraParser.DynamicXmlParser(lxElement);
             // int.Parse throws FormatException when LX01 is not a whole number, so a bad assigned
             // number stops construction.
             this.AssignedNumber = int.Parse(lxParser.LX01.ToString());

@@ -130,9 +130,8 @@ namespace x12.EraParser.Era
                     // HL, LX 
                     case "2000":
                         // The payee is passed as it stands at this point, so a 1000B loop must
-                        // appear before 2000 for it to be set; if several 2000 loops exist, each
-                        // overwrites Header and only the last one remains.
-                        remittanceTransaction.Header = HandleClaimPaymentInformation(loopElement,remittanceTransaction.Payee); 
+                        // appear before 2000 for it to be set; each 2000 loop adds its own Header.
+                        remittanceTransaction.Headers.Add(HandleClaimPaymentInformation(loopElement,remittanceTransaction.Payee)); 
                         break;
                 }
             }
