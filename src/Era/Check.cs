@@ -1,6 +1,7 @@
 namespace x12.EraParser.Era
 {
     using System;
+    using System.Globalization;
     using System.Xml.Linq;
 
     /// <summary>
@@ -128,9 +129,8 @@ namespace x12.EraParser.Era
                 EffectiveDate = date;
 
                 TransactionHandlingCode = root.BPR.BPR01.ToString();
-                // Parsing uses the current culture. Under a culture with a comma decimal
-                // separator, "1234.50" may be read as 123450.
-                TotalPaymentAmount = float.Parse(root.BPR.BPR02.ToString());
+                // Parsed with the invariant culture, so "1234.50" reads the same under any culture.
+                TotalPaymentAmount = float.Parse(root.BPR.BPR02.ToString(), CultureInfo.InvariantCulture);
                 CreditDebitFlag = root.BPR.BPR03.ToString();
                 PaymentMethodCode = root.BPR.BPR04.ToString();
                 PaymentFormatCode = root.BPR.BPR05.ToString();

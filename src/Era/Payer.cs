@@ -60,6 +60,7 @@ namespace x12.EraParser.Era
             // Only the first address line is kept, and N302 is not read.
             this.Address = phelp.N3.N301.ToString();
             this.City = phelp.N4.N401.ToString();
+            this.State = phelp.N4.N402.ToString();
             this.Zip = phelp.N4.N403.ToString();
 
             // Picks the first PER whose qualifier is TE. Every PER must carry PER03, or reading

@@ -26,38 +26,50 @@ namespace x12.EraParser.Era
         string _xmlInterchange = string.Empty;
         int _practiceId = -1;
         string _fileName = string.Empty;
+        int _fileId = -1;
         RemittanceFileContent _remittanceFileContent = new RemittanceFileContent();
         
-        /// <summary>
-        /// Only the file name is kept; fileId is not stored by this constructor.
-        /// </summary>
         public X835Processor(string fileName, int fileId)
         {
             this._fileName = fileName;
+            this._fileId = fileId;
         }
 
         /// <summary>
         /// Interchanges are processed in list order and their transactions appended in that order;
-        /// the returned result is always null.
+        /// the result counts the transactions this call added.
         /// </summary>
         public ProcessorResult Process(List<Interchange> interchangeList)
         {
-            ProcessorResult result = null;
+            Stopwatch stopwatch = Stopwatch.StartNew();
+            int transactionsBefore = _remittanceFileContent.Transactions.Count;
             foreach(var interchange in interchangeList)
             {
                 Process(interchange);
             }
-            return result;
+            return GetResult(transactionsBefore, stopwatch);
         }
         
         public ProcessorResult Process(Interchange interchange)
         {
+            Stopwatch stopwatch = Stopwatch.StartNew();
+            int transactionsBefore = _remittanceFileContent.Transactions.Count;
             _interchange = interchange;
             // The interchange is serialized to XML so the rest of the processing can walk it with
             // LINQ to XML by element names and LoopId attributes.
             _xmlInterchange = _interchange.Serialize(false);
             InternalProcess();
-            return null;
+            return GetResult(transactionsBefore, stopwatch);
+        }
+
+        private ProcessorResult GetResult(int transactionsBefore, Stopwatch stopwatch)
+        {
+            ProcessorResult result = new ProcessorResult();
+            result.NumberOfRecords = _remittanceFileContent.Transactions.Count - transactionsBefore;
+            result.NumberOfSeconds = stopwatch.Elapsed.TotalSeconds;
+            result.FileId = _fileId;
+            result.PracticeId = PracticeId;
+            return result;
         }
         private void InternalProcess()
         {
@@ -67,11 +79,10 @@ namespace x12.EraParser.Era
             // we are really not doing much at the interchange level.
             var interchangeElement = xDoc.Element("Interchange");
             // Same at the function group level
-            var functionGroupElement = interchangeElement.Element("FunctionGroup");
+            var functionGroupElements = interchangeElement.Elements("FunctionGroup");
 
-            // Only the first FunctionGroup is read, so transactions in any later function group of
-            // the same interchange are not processed.
-            var transactionsElements = functionGroupElement.Elements("Transaction");
+            // The transactions of every function group are read, in order.
+            var transactionsElements = functionGroupElements.Elements("Transaction");
             // For each transaction we handle the following elements
             foreach (var transactionElement in transactionsElements)
             {
@@ -266,6 +277,7 @@ namespace x12.EraParser.Era
                 claimPayment.ServicePayments = servicePaymentInformation.ServicePayments;
                 header.ClaimPayments.Add(claimPayment);
             }
+            header.NumberOfClaims = loopCountItem;
 
             return header;
         }

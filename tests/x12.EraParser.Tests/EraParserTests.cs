@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.Json;
 using OopFactory.X12.Parsing;
@@ -12,6 +13,20 @@ namespace x12.EraParser.Tests
     public class EraParserTests
     {
         const string SamplePath = "sample.835";
+
+        // One interchange of two function groups: the first holds a transaction of two LX loops,
+        // the second a transaction of one.
+        const string TwoGroups =
+            "ISA*00*          *00*          *ZZ*PAYERSENDER    *ZZ*CLINICRECEIVER *260110*1200*^*00501*000000102*0*P*:~" +
+            "GS*HP*PAYERSENDER*CLINICRECEIVER*20260110*1200*1*X*005010X221A1~" +
+            "ST*835*0001~BPR*I*300*C*CHK************20260112~TRN*1*CHK1*1512345678~" +
+            "N1*PR*ACME HEALTH PLAN~N3*100 INSURANCE WAY~N4*HARTFORD*CT*06103~N1*PE*CLINIC*XX*1234567893~" +
+            "LX*1~CLP*A1*1*100*100~DTM*232*20251201~CLP*A2*1*100*100~DTM*232*20251202~" +
+            "LX*2~CLP*B1*1*100*100~DTM*232*20251203~SE*15*0001~GE*1*1~" +
+            "GS*HP*PAYERSENDER*CLINICRECEIVER*20260110*1200*2*X*005010X221A1~" +
+            "ST*835*0002~BPR*I*50*C*CHK************20260112~TRN*1*CHK2*1512345678~" +
+            "N1*PR*OTHER PLAN~N3*1 PLAN ROAD~N4*BOSTON*MA*02110~N1*PE*CLINIC*XX*1234567893~LX*1~CLP*C1*1*50*50~DTM*232*20251204~SE*11*0002~GE*1*2~" +
+            "IEA*2*000000102~";
 
         // Parses and processes a file the way Program does.
         static RemittanceTransaction ProcessSample()
@@ -52,6 +67,7 @@ namespace x12.EraParser.Tests
             Assert.Equal(new DateTime(2026, 1, 12), transaction.Check.EffectiveDate);
             Assert.Equal("EFT0001234", transaction.Check.TrnReferenceId);
             Assert.Equal("ACME HEALTH PLAN", transaction.Payer.Name);
+            Assert.Equal("CT", transaction.Payer.State);
             Assert.Equal("8005551234", transaction.Payer.Telephone);
             Assert.Equal("SUNRISE FAMILY CLINIC", transaction.Payee.Name);
             Assert.Equal("1234567893", transaction.Payee.Identification);
@@ -64,6 +80,7 @@ namespace x12.EraParser.Tests
             Header header = Assert.Single(ProcessSample().Headers);
             Assert.Equal(1, header.AssignedNumber);
             Assert.Equal(2, header.ClaimPayments.Count);
+            Assert.Equal(2, header.NumberOfClaims);
 
             ClaimPayment first = header.ClaimPayments[0];
             Assert.Equal("PCN1001", first.ClaimId);
@@ -108,6 +125,53 @@ namespace x12.EraParser.Tests
             Assert.Equal("WO", adjustment.AdjustmentRreasonCode);
             Assert.Equal("ADJ0001", adjustment.AdjustmentIdentifier);
             Assert.Equal(-10.50, adjustment.AdjustmentAmount);
+        }
+
+        [Fact]
+        public void CheckAmountIsReadTheSameUnderACommaCulture()
+        {
+            CultureInfo original = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(1234.50f, ProcessSample().Check.TotalPaymentAmount);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = original;
+            }
+        }
+
+        [Fact]
+        public void EveryFunctionGroupAndEveryLoop2000IsRead()
+        {
+            Interchange interchange = Assert.Single(new X12Parser().ParseMultiple(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(TwoGroups))));
+            X835Processor processor = new X835Processor("two-groups.835", 7);
+            processor.Process(interchange);
+
+            List<RemittanceTransaction> transactions = processor.RemittanceFileContent.Transactions;
+            Assert.Equal(new[] { "CHK1", "CHK2" }, transactions.ConvertAll(t => t.Check.TrnReferenceId));
+            Assert.Equal(new[] { 1, 2 }, transactions[0].Headers.ConvertAll(h => h.AssignedNumber));
+            Assert.Equal(new[] { 2, 1 }, transactions[0].Headers.ConvertAll(h => h.NumberOfClaims));
+            Assert.Equal("B1", transactions[0].Headers[1].ClaimPayments[0].ClaimId);
+            Assert.Equal("C1", transactions[1].Headers[0].ClaimPayments[0].ClaimId);
+        }
+
+        [Fact]
+        public void EachProcessCallReturnsItsOwnResultAndAddsToTheContent()
+        {
+            X835Processor processor = new X835Processor("two-groups.835", 7);
+            Interchange twoGroups = new X12Parser().ParseMultiple(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(TwoGroups)))[0];
+
+            ProcessorResult first = processor.Process(new List<Interchange> { twoGroups });
+            ProcessorResult second = processor.Process(new X12Parser().ParseMultiple(File.OpenRead(SamplePath))[0]);
+
+            Assert.Equal(2, first.NumberOfRecords);
+            Assert.Equal(1, second.NumberOfRecords);
+            Assert.True(first.NumberOfSeconds > 0);
+            Assert.Equal(7, second.FileId);
+            Assert.Equal(-1, second.PracticeId);
+            Assert.Equal(3, processor.RemittanceFileContent.Transactions.Count);
         }
     }
 }
