@@ -5,8 +5,7 @@ namespace x12.EraParser.Era
     using System.Xml.Linq;
 
     /// <summary>
-    /// Payment details of one remittance transaction, read from its BPR and TRN segments. An
-    /// instance is still produced when reading fails partway.
+    /// Payment details of one remittance transaction, read from its BPR and TRN segments.
     /// </summary>
     public class Check
     {
@@ -110,9 +109,8 @@ namespace x12.EraParser.Era
         }
 
         /// <summary>
-        /// Any exception is logged and swallowed. Properties assigned before the failure keep their
-        /// values, and the rest stay at their defaults: null strings, a zero amount and
-        /// DateTime.MinValue.
+        /// Any exception is logged and thrown again, so a missing BPR or TRN element, or an amount
+        /// that is not a number, gives no half-filled check.
         /// </summary>
         public Check(XElement transactionElement)
         {
@@ -123,8 +121,7 @@ namespace x12.EraParser.Era
                 dynamic root = new DynamicXmlParser(transactionElement);
 
                 DateTime date;
-                // The date is read before the other fields, so it survives a failure in any later
-                // one.
+                // The date is read before the other fields.
                 EraHelper.GetDate(root.BPR.BPR16.ToString(), out date);
                 EffectiveDate = date;
 
@@ -148,6 +145,7 @@ namespace x12.EraParser.Era
             catch (Exception ex)
             {
                 LogManager.Log(ex);
+                throw;
             }
         }
     }

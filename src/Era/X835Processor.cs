@@ -236,9 +236,10 @@ namespace x12.EraParser.Era
                     // Use the date of service if the claim is not available
                     Debug.WriteLine("Something is not quite right: START DATE IS NOT FOUND");
 
-                    // We use the 0 index of the ServicePayments collection because theoretically they can each have 
-                    // a different date, but the X12 dictates that the service dates are always the same within a batch
-                    dos = servicePaymentInformation.ServicePayments[0].DateOfService;
+                    // We use the first of the ServicePayments collection because theoretically they can each have 
+                    // a different date, but the X12 dictates that the service dates are always the same within a batch.
+                    // A claim with no service lines keeps a null date.
+                    dos = servicePaymentInformation.ServicePayments.FirstOrDefault()?.DateOfService;
                 }
                 else
                 {

@@ -72,6 +72,11 @@ namespace x12.EraParser.Tests
             Assert.Equal("SUNRISE FAMILY CLINIC", transaction.Payee.Name);
             Assert.Equal("1234567893", transaction.Payee.Identification);
             Assert.Equal("IL", transaction.Payee.State);
+
+            // A transaction without its TRN fails instead of giving a check with no reference.
+            X835Processor processor = new X835Processor(SamplePath, 1);
+            string withoutTrn = File.ReadAllText(SamplePath).Replace("TRN*1*EFT0001234*1512345678~", "");
+            Assert.Throws<Microsoft.CSharp.RuntimeBinder.RuntimeBinderException>(() => processor.Process(new X12Parser().ParseMultiple(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(withoutTrn)))));
         }
 
         [Fact]
@@ -79,8 +84,8 @@ namespace x12.EraParser.Tests
         {
             Header header = Assert.Single(ProcessSample().Headers);
             Assert.Equal(1, header.AssignedNumber);
-            Assert.Equal(2, header.ClaimPayments.Count);
-            Assert.Equal(2, header.NumberOfClaims);
+            Assert.Equal(3, header.ClaimPayments.Count);
+            Assert.Equal(3, header.NumberOfClaims);
 
             ClaimPayment first = header.ClaimPayments[0];
             Assert.Equal("PCN1001", first.ClaimId);
@@ -98,6 +103,12 @@ namespace x12.EraParser.Tests
             Assert.Equal("ROE", second.Patient.LastName);
             Assert.Equal(new DateTime(2025, 12, 15), second.DOS);
             Assert.Equal(new DateTime(2025, 12, 15), second.ClaimDate);
+
+            // A claim-level-only payment, with no service lines and no DTM*232, has no dates.
+            ClaimPayment third = header.ClaimPayments[2];
+            Assert.Equal("POE", third.Patient.LastName);
+            Assert.Empty(third.ServicePayments);
+            Assert.Null(third.DOS);
         }
 
         [Fact]
@@ -108,6 +119,10 @@ namespace x12.EraParser.Tests
             BaseAdjustment claimAdjustment = Assert.Single(claim.Adjustments);
             Assert.Equal("CO", claimAdjustment.AdjustmentGroupCode);
             Assert.Equal(30.00m, claimAdjustment.AdjustmentAmount);
+
+            // Each reason, amount and quantity triple of one CAS is its own adjustment.
+            Assert.Equal(new[] { "1", "2" }, claim.ServicePayments[0].Adjustments.ConvertAll(a => a.ReasonCode));
+            Assert.Equal(new[] { 20.00m, 10.00m }, claim.ServicePayments[0].Adjustments.ConvertAll(a => a.AdjustmentAmount));
 
             BaseAdjustment serviceAdjustment = Assert.Single(claim.ServicePayments[1].Adjustments);
             Assert.Equal("45", serviceAdjustment.ReasonCode);
