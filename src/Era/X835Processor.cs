@@ -106,7 +106,7 @@ namespace x12.EraParser.Era
             remittanceTransaction.Check = check;
 
             // Optional at the transaction level
-            remittanceTransaction.ProviderAdjustments = HandProviderLevelAdjustment(transactionElement);
+            remittanceTransaction.ProviderAdjustments = HandleProviderLevelAdjustment(transactionElement);
             
             var loopElements = from s in transactionElement.Elements("Loop")
                                select s;
@@ -129,12 +129,12 @@ namespace x12.EraParser.Era
                 {
                     // 1000A
                     case "1000A":
-                        remittanceTransaction.Payer = HandlePayerIdentitication(loopElement);
+                        remittanceTransaction.Payer = HandlePayerIdentification(loopElement);
                         break;
 
                     // 1000B
                     case "1000B":
-                        remittanceTransaction.Payee = HandlePayeeIdentitication(loopElement);
+                        remittanceTransaction.Payee = HandlePayeeIdentification(loopElement);
                         break;
                     
                     // 2000
@@ -154,13 +154,13 @@ namespace x12.EraParser.Era
             return check;
         }
 
-        private Payer HandlePayerIdentitication(XElement loop1000AElement)
+        private Payer HandlePayerIdentification(XElement loop1000AElement)
         {
             Payer payer = new Payer(loop1000AElement);
             return payer;
         }
 
-        private Payee HandlePayeeIdentitication(XElement loop1000BElement)
+        private Payee HandlePayeeIdentification(XElement loop1000BElement)
         {
             Payee payee = new Payee(loop1000BElement);
             return payee;
@@ -286,7 +286,7 @@ namespace x12.EraParser.Era
         /// <summary>
         /// Returns an empty list, never null, when the transaction has no PLB segments.
         /// </summary>
-        private List<ProviderAdjustment> HandProviderLevelAdjustment(XElement transactionElement)
+        private List<ProviderAdjustment> HandleProviderLevelAdjustment(XElement transactionElement)
         {
             List<ProviderAdjustment> providerAdjustments = new List<ProviderAdjustment>();
             // get the PLB Segments for this transaction ...
