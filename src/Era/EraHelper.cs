@@ -16,7 +16,7 @@ namespace x12.EraParser.Era
         /// <summary>
         /// Null where the text is not a CCYYMMDD date.
         /// </summary>
-        public static DateTime? GetDate2(string text)
+        public static DateTime? GetNullableDate(string text)
         {
             DateTime date;
             return GetDate(text, out date) ? date : (DateTime?)null;

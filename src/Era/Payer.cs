@@ -41,8 +41,8 @@ namespace x12.EraParser.Era
 
             // The first N1 element must exist. Without it payerData is null, and both lookups read
             // that same first N1.
-            dynamic phelp = new DynamicXmlParser(loop1000AElement);
-            this.Name = phelp.N1.N102.ToString();
+            dynamic payerLoop = new DynamicXmlParser(loop1000AElement);
+            this.Name = payerLoop.N1.N102.ToString();
 
             // N104 is expected whenever N103 is present, since the qualifier says what kind of
             // number N104 holds. With no qualifier both are set to empty, not null.
@@ -58,10 +58,10 @@ namespace x12.EraParser.Era
             }
 
             // Only the first address line is kept, and N302 is not read.
-            this.Address = phelp.N3.N301.ToString();
-            this.City = phelp.N4.N401.ToString();
-            this.State = phelp.N4.N402.ToString();
-            this.Zip = phelp.N4.N403.ToString();
+            this.Address = payerLoop.N3.N301.ToString();
+            this.City = payerLoop.N4.N401.ToString();
+            this.State = payerLoop.N4.N402.ToString();
+            this.Zip = payerLoop.N4.N403.ToString();
 
             // Picks the first PER whose qualifier is TE. Every PER must carry PER03, or reading
             // its value fails. Telephone stays null when no PER matches.
@@ -76,8 +76,8 @@ namespace x12.EraParser.Era
                 TE     Telephone 
                 */
 
-                dynamic phelp2 = new DynamicXmlParser(perElement);
-                this.Telephone = phelp2.PER04.ToString();
+                dynamic perSegment = new DynamicXmlParser(perElement);
+                this.Telephone = perSegment.PER04.ToString();
             }
         }
         #endregion

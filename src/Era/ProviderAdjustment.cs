@@ -85,7 +85,7 @@ namespace x12.EraParser.Era
 
             // The dynamic result of ToString is converted to string when assigned, at runtime.
             ProviderIdentifier = plbSegment.PLB01.ToString();
-            FiscalPeriodDate = EraHelper.GetDate2(plbSegment.PLB02.ToString());
+            FiscalPeriodDate = EraHelper.GetNullableDate(plbSegment.PLB02.ToString());
             // The reason code and the identifier are read as the first and second components of
             // the composite PLB03, not as separate elements. The table above lists them at
             // separate positions, so match these paths to the data, not to the table.

@@ -42,7 +42,7 @@ namespace x12.EraParser.Era
             if (null != dtm472Element)
             {
                 dynamic dtm472 = new DynamicXmlParser(dtm472Element);
-                this.DateOfService = EraHelper.GetDate2(dtm472.DTM02.ToString());
+                this.DateOfService = EraHelper.GetNullableDate(dtm472.DTM02.ToString());
             }
 
             this.Adjustments = new BaseAdjustments(loop2110Element);

@@ -20,9 +20,9 @@ namespace x12.EraParser.Era
         /// Parses every 2110 loop element at construction, so the list is filled once the
         /// constructor returns; an empty sequence yields no payments and a null one throws.
         /// </summary>
-        public ServicePaymentInformation(IEnumerable<XElement> loop2110ElementsElements)
+        public ServicePaymentInformation(IEnumerable<XElement> loop2110Elements)
         {
-            _loop2110Elements = loop2110ElementsElements;
+            _loop2110Elements = loop2110Elements;
 
             Process();
         }
@@ -33,11 +33,11 @@ namespace x12.EraParser.Era
         {
             // One payment per loop element, in input order; the whole element is handed over, not
             // only its SVC segment.
-            foreach (XElement beginning2110Element in _loop2110Elements)
+            foreach (XElement loop2110Element in _loop2110Elements)
             {
-                XElement firstDetailServiceInformation = beginning2110Element.Elements("SVC").Select(s => s).FirstOrDefault();
+                XElement firstDetailServiceInformation = loop2110Element.Elements("SVC").Select(s => s).FirstOrDefault();
 
-                ServicePayment servicePayment = new ServicePayment(beginning2110Element);
+                ServicePayment servicePayment = new ServicePayment(loop2110Element);
                 ServicePayments.Add(servicePayment);
             }
         }

@@ -244,7 +244,7 @@ namespace x12.EraParser.Era
                 else
                 {
                     dynamic dtm232 = new DynamicXmlParser(dtm232Element);
-                    dos = EraHelper.GetDate2(dtm232.DTM02.ToString());
+                    dos = EraHelper.GetNullableDate(dtm232.DTM02.ToString());
                 }
 
                 // DTM Date for claim
@@ -264,7 +264,7 @@ namespace x12.EraParser.Era
                 else
                 {
                     dynamic dtm050 = new DynamicXmlParser(dtm050Element);
-                    dateOfService = EraHelper.GetDate2(dtm050.DTM02.ToString());
+                    dateOfService = EraHelper.GetNullableDate(dtm050.DTM02.ToString());
                 }
 
 
