@@ -16,7 +16,7 @@ namespace x12.EraParser
             // The input path is the first argument; without one, this fixed default is read.
             string parsingFileName = args.Length > 0 ? args[0] : @"D:\X12\Data\x835ParserTest.rpt";
             
-            List<OopFactory.X12.Parsing.Model.Interchange> interchange = null;
+            List<Interchange> interchange = null;
             // The stream is opened read only and is not closed here; it stays open until the
             // process exits.
             FileStream fs = new FileStream(parsingFileName, FileMode.Open, FileAccess.Read);

@@ -138,8 +138,6 @@ namespace x12.EraParser.Era
                 ReceiverDfiIdNumber = root.BPR.BPR13.ToString();
                 ReceiverBankAcctNumber = root.BPR.BPR15.ToString();
 
-                EffectiveDate = date;
-
                 TrnReferenceId = root.TRN.TRN02.ToString();
             }
             catch (Exception ex)

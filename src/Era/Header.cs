@@ -11,7 +11,7 @@ namespace x12.EraParser.Era
 
         private int _AssignedNumber;
 
-        private List<x12.EraParser.Era.ClaimPayment> _ClaimPayments;
+        private List<ClaimPayment> _ClaimPayments;
 
         public int Id { get => this._Id; set => this._Id = value; }
 
@@ -19,15 +19,14 @@ namespace x12.EraParser.Era
 
         public int AssignedNumber { get => this._AssignedNumber; set => this._AssignedNumber = value; }
 
-        public List<x12.EraParser.Era.ClaimPayment> ClaimPayments { get => this._ClaimPayments; set => this._ClaimPayments = value; }
+        public List<ClaimPayment> ClaimPayments { get => this._ClaimPayments; set => this._ClaimPayments = value; }
 
         public Header(XElement loop2000Element)
         {
             // Starts empty; this constructor adds no claim payments and leaves NumberOfClaims at
             // zero.
-            this.ClaimPayments = new List<x12.EraParser.Era.ClaimPayment>();
-            System.Xml.Linq.XElement lxElement = loop2000Element.Element("LX");
-            dynamic lxParser = new x12.EraParser.DynamicXmlParser(lxElement);
+            this.ClaimPayments = new List<ClaimPayment>();
+            dynamic lxParser = new DynamicXmlParser(loop2000Element.Element("LX"));
             // int.Parse throws FormatException when LX01 is not a whole number, so a bad assigned
             // number stops construction.
             this.AssignedNumber = int.Parse(lxParser.LX01.ToString());

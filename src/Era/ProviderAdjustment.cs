@@ -80,9 +80,6 @@ namespace x12.EraParser.Era
             // misspelled element name still compiles.
             dynamic plbSegment = new DynamicXmlParser(plbElement);
 
-            DateTime PLB02 = DateTime.MinValue;
-            EraHelper.GetDate(plbSegment.PLB02.ToString(), out PLB02);
-
             // The dynamic result of ToString is converted to string when assigned, at runtime.
             ProviderIdentifier = plbSegment.PLB01.ToString();
             FiscalPeriodDate = EraHelper.GetNullableDate(plbSegment.PLB02.ToString());

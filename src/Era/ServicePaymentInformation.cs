@@ -35,8 +35,6 @@ namespace x12.EraParser.Era
             // only its SVC segment.
             foreach (XElement loop2110Element in _loop2110Elements)
             {
-                XElement firstDetailServiceInformation = loop2110Element.Elements("SVC").Select(s => s).FirstOrDefault();
-
                 ServicePayment servicePayment = new ServicePayment(loop2110Element);
                 ServicePayments.Add(servicePayment);
             }

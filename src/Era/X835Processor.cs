@@ -24,7 +24,6 @@ namespace x12.EraParser.Era
 
         Interchange _interchange = null;
         string _xmlInterchange = string.Empty;
-        int _practiceId = -1;
         string _fileName = string.Empty;
         int _fileId = -1;
         RemittanceFileContent _remittanceFileContent = new RemittanceFileContent();
@@ -224,7 +223,7 @@ namespace x12.EraParser.Era
                 Provider provider = new Provider(nm1ProviderElement);
 
                 // 2100.DTM - Date of Service Billed
-                DateTime? dos = null; ;
+                DateTime? dos = null;
                 // Qualifier 232 gives the claim statement start date; when present it takes
                 // priority over any service line date.
                 var dtm232Element = (from dtm in curLoop2100Element.Elements("DTM")
